@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class PlayerPrefsX
+{
+	public static int GetInt(string key, int defaultValue)
+	{
+		return PlayerPrefs.GetInt(key, defaultValue);
+	}
+}

@@ -1,0 +1,4 @@
+public static class SettingSoundMusic
+{
+	public static float volumSound = 1f;
+}
