@@ -159,6 +159,12 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
 			GameConstan.AddGem(1000);
 			SoundManager.instance.Sound_BuyIAP();
 			break;
+		case "com.cook.cookinggamescafe.beginnerpack":
+			GameConstan.AddCoin(4000);
+			GameConstan.AddGem(25);
+			PlayerPrefs.SetInt("is_buy_starter_pack", 1);
+			SoundManager.instance.Sound_BuyIAP();
+			break;
 		}
         PlayerPrefs.SetInt("buyAnyThing", 1);
 	}
@@ -286,6 +292,11 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
 		{
 			UnityEngine.Debug.Log(string.Format("Success Purchase: Product: '{0}'", args.purchasedProduct.definition.id));
 			this.addCoinGem("com.cook.cookinggamescafe.megachefpack");
+		}
+		else if (string.Equals(args.purchasedProduct.definition.id, "com.cook.cookinggamescafe.beginnerpack", StringComparison.Ordinal))
+		{
+			UnityEngine.Debug.Log(string.Format("Success Purchase: Product: '{0}'", args.purchasedProduct.definition.id));
+			this.addCoinGem("com.cook.cookinggamescafe.beginnerpack");
 		}
 		else
 		{
