@@ -34,7 +34,7 @@ namespace UnityEngine
         /// <summary>Host-side: runs frames of 1/60 s of game time.</summary>
         public static void Run(float seconds)
         {
-            for (int n = (int)Math.Ceiling(seconds * 60 - 0.001); n > 0; n--)
+            for (int n = (int)Math.Ceiling(seconds / Time.deltaTime - 0.001); n > 0; n--)
                 Frame();
         }
 
@@ -65,7 +65,7 @@ namespace UnityEngine
 
         static void Frame()
         {
-            time += 1.0 / 60;
+            time += Time.deltaTime;
             frames++;
             var live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
                 .OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
@@ -333,8 +333,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-
-        public override string ToString() => $"({x}, {y}, {z})";
     }
 
     public static class Mathf
@@ -445,9 +443,7 @@ namespace UnityEngine
     {
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 
-        public Material(Shader shader) => this.shader = shader;
-
-        public Shader shader { get; }
+        public Material(Shader shader) { }
 
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
 
