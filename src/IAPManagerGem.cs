@@ -77,19 +77,11 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
 		configurationBuilder.AddProduct("com.cook.cookinggamescafe.restaurantpack", ProductType.Consumable);
 		configurationBuilder.AddProduct("com.cook.cookinggamescafe.megachefpack", ProductType.Consumable);
 		configurationBuilder.AddProduct("com.cook.cookinggamescafe.beginnerpack", ProductType.NonConsumable);
-		ConfigurationBuilder configurationBuilder2 = configurationBuilder;
-		string iD = IAPManagerGem.kProductIDSubscription;
-		ProductType type = ProductType.Subscription;
-		IDs ds = new IDs();
-		ds.Add(IAPManagerGem.kProductNameAppleSubscription, new string[]
+		configurationBuilder.AddProduct(IAPManagerGem.kProductIDSubscription, ProductType.Subscription, new IDs
 		{
-			"AppleAppStore"
+			{ IAPManagerGem.kProductNameAppleSubscription, AppleAppStore.Name },
+			{ IAPManagerGem.kProductNameGooglePlaySubscription, GooglePlay.Name }
 		});
-		ds.Add(IAPManagerGem.kProductNameGooglePlaySubscription, new string[]
-		{
-			"GooglePlay"
-		});
-		configurationBuilder2.AddProduct(iD, type, ds);
 		UnityPurchasing.Initialize(this, configurationBuilder);
 	}
 
@@ -101,8 +93,7 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
 	public void buyIAPs(string name)
 	{
 		SoundManager.instance.SoundButtonClick();
-		string name2 = EventSystem.current.currentSelectedGameObject.name;
-		switch (name2)
+		switch (EventSystem.current.currentSelectedGameObject.name)
 		{
 		case "5Gems":
 			BuyProductID("com.cook.cookinggamescafe.5gems");
@@ -221,12 +212,12 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
 	{
 		m_StoreController = controller;
 		m_StoreExtensionProvider = extensions;
-		foreach (Product current in controller.products.all)
+		foreach (Product product in controller.products.all)
 		{
-			if (current.availableToPurchase)
+			if (product.availableToPurchase)
 			{
-				this._Currency = current.metadata.isoCurrencyCode;
-				this.localPriceArray.Add(current.metadata.localizedPrice.ToString());
+				this._Currency = product.metadata.isoCurrencyCode;
+				this.localPriceArray.Add(product.metadata.localizedPrice.ToString());
 			}
 		}
 		for (int i = 0; i < 6; i++)

@@ -55,19 +55,11 @@ public class IAPManagerStarterPack : MonoBehaviour, IStoreListener
 		}
 		ConfigurationBuilder configurationBuilder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 		configurationBuilder.AddProduct("com.cook.cookinggamescafe.beginnerpack", ProductType.NonConsumable);
-		ConfigurationBuilder configurationBuilder2 = configurationBuilder;
-		string iD = IAPManagerStarterPack.kProductIDSubscription;
-		ProductType type = ProductType.Subscription;
-		IDs ds = new IDs();
-		ds.Add(IAPManagerStarterPack.kProductNameAppleSubscription, new string[]
+		configurationBuilder.AddProduct(IAPManagerStarterPack.kProductIDSubscription, ProductType.Subscription, new IDs
 		{
-			"AppleAppStore"
+			{ IAPManagerStarterPack.kProductNameAppleSubscription, AppleAppStore.Name },
+			{ IAPManagerStarterPack.kProductNameGooglePlaySubscription, GooglePlay.Name }
 		});
-		ds.Add(IAPManagerStarterPack.kProductNameGooglePlaySubscription, new string[]
-		{
-			"GooglePlay"
-		});
-		configurationBuilder2.AddProduct(iD, type, ds);
 		UnityPurchasing.Initialize(this, configurationBuilder);
 	}
 
@@ -142,11 +134,11 @@ public class IAPManagerStarterPack : MonoBehaviour, IStoreListener
 	{
 		m_StoreController = controller;
 		m_StoreExtensionProvider = extensions;
-		foreach (Product current in controller.products.all)
+		foreach (Product product in controller.products.all)
 		{
-			if (current.availableToPurchase && this.startPackPrice)
+			if (product.availableToPurchase && this.startPackPrice)
 			{
-				this.startPackPrice.text = current.metadata.isoCurrencyCode + " " + current.metadata.localizedPrice.ToString();
+				this.startPackPrice.text = product.metadata.isoCurrencyCode + " " + product.metadata.localizedPrice.ToString();
 			}
 		}
 	}
