@@ -136,14 +136,12 @@ public class LevelScreen : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.8f);
 		TutorialMap.instance.SetStep(3);
-		yield break;
 	}
 
 	private IEnumerator CircleTutorialUpgrade()
 	{
 		yield return new WaitForSeconds(0.8f);
 		TutorialMap.instance.SetStep(4);
-		yield break;
 	}
 
 	public void Closed()
@@ -172,23 +170,22 @@ public class LevelScreen : MonoBehaviour
 
 	private IEnumerator LoadNewScene(int time, int idScene)
 	{
-		yield return new WaitForSeconds((float)time);
+		yield return new WaitForSeconds(time);
 		AsyncOperation async = SceneManager.LoadSceneAsync(idScene);
 		while (!async.isDone)
 		{
 			yield return null;
 		}
-		yield break;
 	}
 
 	public void loadingDay(Transform transform, int timeAnimation, int nextScene)
 	{
 		base.StartCoroutine(this.LoadNewScene(timeAnimation, nextScene));
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Loading") as GameObject);
-		gameObject.transform.SetParent(transform);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.FindChild("Animlogo").GetComponent<LoadingAnimation>().Animation();
+		GameObject loadingOverlay = UnityEngine.Object.Instantiate(Resources.Load("Loading") as GameObject);
+		loadingOverlay.transform.SetParent(transform);
+		loadingOverlay.transform.localPosition = Vector3.zero;
+		loadingOverlay.transform.localScale = Vector3.one;
+		loadingOverlay.transform.FindChild("Animlogo").GetComponent<LoadingAnimation>().Animation();
 	}
 
 	public void Play()
@@ -232,7 +229,6 @@ public class LevelScreen : MonoBehaviour
 		{
 			LeanTween.scale(this.star[0], Vector3.one, 0.15f);
 		});
-		yield break;
 	}
 
 	private IEnumerator star2()
@@ -243,7 +239,6 @@ public class LevelScreen : MonoBehaviour
 		{
 			LeanTween.scale(this.star[1], Vector3.one, 0.15f);
 		});
-		yield break;
 	}
 
 	private IEnumerator star3()
@@ -254,7 +249,6 @@ public class LevelScreen : MonoBehaviour
 		{
 			LeanTween.scale(this.star[2], Vector3.one, 0.15f);
 		});
-		yield break;
 	}
 
 	private void Update()
