@@ -3,11 +3,11 @@ using UnityEngine.SceneManagement;
 
 public class GameLost : MonoBehaviour
 {
-	public static GameLost intance;
+	public static GameLost instance;
 
 	private void Awake()
 	{
-		GameLost.intance = this;
+		GameLost.instance = this;
 	}
 
 	public void BackMap()
